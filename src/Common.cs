@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Drawing;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
@@ -68,7 +67,6 @@ namespace ZENLEREX.Win.Common
         {
             MessageWindow Window = new MessageWindow();
             Window.Text = Caption;
-            Window.ClientSize = new Size(420, 200);
             TextBox Message = new TextBox();
             Message.Name = "textMessage";
             Message.Multiline = true;

@@ -14,14 +14,12 @@ namespace ZENLEREX.Client.Dzbb
         public Dzbb_Formula()
         {
             Text = "公式";
-            ClientSize = new System.Drawing.Size(420, 160);
             textFormula.Name = "textFormula";
             textFormula.Multiline = true;
             textFormula.Dock = DockStyle.Fill;
             Controls.Add(textFormula);
             AddButton("ExitButton", "退出", new EventHandler(ExitButton_Click));
             AddButton("SaveButton", "保存", new EventHandler(SaveButton_Click));
-            Load += new EventHandler(Dzbb_Formula_Load);
         }
         private void AddButton(string Name, string Text, EventHandler Click)
         {
@@ -36,9 +34,10 @@ namespace ZENLEREX.Client.Dzbb
         public string FormulaString { get { return _FormulaString; } set { _FormulaString = value; } }
         public int DialogOK { get { return _DialogOK; } set { _DialogOK = value; } }
 
-        private void Dzbb_Formula_Load(object sender, EventArgs e)
+        protected override void OnLoad(EventArgs e)
         {
             textFormula.Text = _FormulaString;
+            base.OnLoad(e);
         }
         private void SaveButton_Click(object sender, EventArgs e)
         {

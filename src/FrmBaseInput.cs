@@ -22,11 +22,7 @@ namespace ZENLEREX.Win.Frm
         {
             KeyPreview = true;
         }
-        public bool StateExplain
-        {
-            get { return _StateExplain; }
-            set { _StateExplain = value; }
-        }
+        public bool StateExplain { get { return _StateExplain; } set { _StateExplain = value; } }
 
         #region 录入框
         /// <summary>在工具栏与表格之间生成录入框, 外观编码交给其中的表格</summary>
@@ -80,9 +76,16 @@ namespace ZENLEREX.Win.Frm
         }
         public void PrintViewOperation(string InputControlsStylesCode, GridInput Grid)
         {
+            PageSettings Settings = (PageSettings)GetPageSettings(InputControlsStylesCode).Clone();
+            // Mono 的预览总按纸的宽高出页: 横向时把纸转过来
+            if (Settings.Landscape)
+            {
+                Settings.PaperSize = new PaperSize("", Settings.PaperSize.Height, Settings.PaperSize.Width);
+                Settings.Landscape = false;
+            }
             PrintPreviewDialog View = new PrintPreviewDialog();
             View.Document = Grid.PrintParameters.PrintDocument;
-            View.Document.DefaultPageSettings = GetPageSettings(InputControlsStylesCode);
+            View.Document.DefaultPageSettings = Settings;
             View.ShowDialog();
         }
         public void PrintOperation(string InputControlsStylesCode, GridInput Grid)

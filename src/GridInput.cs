@@ -114,7 +114,8 @@ namespace ZENLEREX.Win.UserControl
         }
         private void GridInput_BeforeRowColChange(object sender, RangeEventArgs e)
         {
-            if (!bRowEdited || e.OldRange.r1 == e.NewRange.r1 || RowEditChange == null)
+            // 只有数据表的行才是数据行
+            if (!bRowEdited || _GridDataSource == null || e.OldRange.r1 == e.NewRange.r1 || RowEditChange == null)
                 return;
             RowChangeEventArgs Args = new RowChangeEventArgs(e.OldRange.r1);
             RowEditChange(this, Args);

@@ -1,5 +1,7 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Printing;
 using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -28,7 +30,7 @@ public class Pre_TargetVauleListTests
     {
         return CommonFunction.FindControl(Parent, Name);
     }
-    // 如用户: 进行业框打字, 进批次框打字, 离开
+    // 如用户: 填行业、批次, 离开
     private static GridInput Query(Form Form, string TradeCode, string BulkCode)
     {
         Find(Form, "TradeCode").Focus();
@@ -48,7 +50,7 @@ public class Pre_TargetVauleListTests
         Wait.Tick += delegate
         {
             foreach (Form Dialog in Application.OpenForms)
-                if (Dialog.Modal && Wait.Enabled)
+                if (Dialog.Modal)
                 {
                     Wait.Stop();
                     Action(Dialog);
@@ -66,7 +68,7 @@ public class Pre_TargetVauleListTests
     }
     private static void Edit(GridInput Grid, int Row, string ColName, string Text)
     {
-        ((DataGridView)Grid).CurrentCell = ((DataGridView)Grid)[ColName, Row - 1];
+        Grid.CurrentCell = Grid[ColName, Row - 1];
         Grid.StartEditing();
         Grid.Editor.Text = Text;
     }
@@ -81,6 +83,10 @@ public class Pre_TargetVauleListTests
         Pre_TargetVauleList Form = Start("admin");
         Assert.Equal("退出", Form.toolBarBase.Buttons[5].Text);
         Assert.True(Find(Form, "TradeCode").Visible && Find(Form, "BulkCode").Visible && Find(Form, "gridInputFixedRow").Visible);
+        GridInput Grid = (GridInput)Find(Form, "gridInputFixedRow");
+        Grid.StartEditing();
+        Grid.Editor.Text = "1";
+        Grid.Row = 2;
         Click(Form, 5);
         Assert.True(Form.IsDisposed);
     }
@@ -174,7 +180,7 @@ public class Pre_TargetVauleListTests
                 Find(Dialog, "textFormula").Text = "[101]*2";
                 ((Button)Find(Dialog, Button)).PerformClick();
             });
-            ((DataGridView)Grid).CurrentCell = ((DataGridView)Grid)["DataFormula", Row - 1];
+            Grid.CurrentCell = Grid["DataFormula", Row - 1];
             typeof(DataGridView).GetMethod("OnCellMouseClick", Protected).Invoke(Grid, new object[] {
                 new DataGridViewCellMouseEventArgs(5, Row - 1, Grid.Columns[5].Width - 5, 5, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)) });
             Assert.Equal(Row == 1 ? "[101]+[102]" : "[201]-[202]", Shown[0]);
@@ -197,10 +203,16 @@ public class Pre_TargetVauleListTests
             ((Button)Find(Dialog, "button_ok")).PerformClick();
         });
         Click(Form, 0);
-        bool[] Landscape = new bool[1];
-        OnDialog(delegate(Form Dialog) { Landscape[0] = ((PrintPreviewDialog)Dialog).Document.DefaultPageSettings.Landscape; Dialog.Close(); });
+        PreviewPrintController Preview = new PreviewPrintController();
+        OnDialog(delegate(Form Dialog)
+        {
+            ((PrintPreviewDialog)Dialog).Document.PrintController = Preview;
+            ((PrintPreviewDialog)Dialog).Document.Print();
+            Dialog.Close();
+        });
         Click(Form, 2);
-        Assert.True(Landscape[0]);
+        Image Page = Preview.GetPreviewPageInfo()[0].Image;
+        Assert.True(Page.Width > Page.Height);
         string Count = Run("ls ~/PDF | wc -l");
         Click(Form, 1);
         for (int i = 0; i < 60 && Run("ls ~/PDF | wc -l") == Count; i++)
