@@ -75,20 +75,16 @@ namespace ZENLEREX.Win.Common
             Message.ScrollBars = ScrollBars.Vertical;
             Message.Dock = DockStyle.Fill;
             Message.Text = Text;
-            FlowLayoutPanel ButtonPanel = new FlowLayoutPanel();
-            ButtonPanel.Dock = DockStyle.Bottom;
-            ButtonPanel.Height = 32;
-            ButtonPanel.FlowDirection = FlowDirection.RightToLeft;
+            Window.Controls.Add(Message);
             // OKCancel 等拆成各个按钮
             foreach (Match Result in Regex.Matches(Buttons.ToString(), "OK|[A-Z][a-z]+"))
             {
                 Button ResultButton = new Button();
                 ResultButton.Text = Result.Value;
                 ResultButton.DialogResult = (DialogResult)Enum.Parse(typeof(DialogResult), Result.Value);
-                ButtonPanel.Controls.Add(ResultButton);
+                ResultButton.Dock = DockStyle.Bottom;
+                Window.Controls.Add(ResultButton);
             }
-            Window.Controls.Add(Message);
-            Window.Controls.Add(ButtonPanel);
             return Window.ShowDialog();
         }
     }
