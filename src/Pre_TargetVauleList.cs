@@ -497,6 +497,7 @@ namespace ZENLEREX.Client.Pre
                     Grid.StartEditing();
                     Grid.Editor.Text=FormulaForm.FormulaString.Trim();
                 }
+                FormulaForm.Dispose();
             }
         }
     }
