@@ -243,7 +243,7 @@ namespace ZENLEREX.Client.Pre
             this.Name = "Pre_TargetVauleList";
             this.StateExplain = false;
             this.InputTextTextChangedLeave += new System.EventHandler(this.Pre_TargetVauleList_InputTextTextChangedLeave);
-            this.Load += new System.EventHandler(this.CB_OutputInput_Load);
+            this.Load += new System.EventHandler(this.Pre_TargetVauleList_Load);
             this.panel1.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.gridInputFixedRow)).EndInit();
             this.panel2.ResumeLayout(false);
@@ -286,7 +286,7 @@ namespace ZENLEREX.Client.Pre
         /// that call and every later query, save and print use them. A user without edit rights
         /// gets a read-only grid.
         /// </summary>
-        private void CB_OutputInput_Load(object sender, System.EventArgs e)
+        private void Pre_TargetVauleList_Load(object sender, System.EventArgs e)
         {
             ServerQueryOperationObjectCode="Pre_TargetVaule_QueryAll";
             ServerUpdateOperationObjectCode="Pre_TargetVaule_Update";
