@@ -427,7 +427,7 @@ namespace ZENLEREX.Client.Pre
                 return false;
             }
         }
-        #region ""TextEmpty
+        #region TextEmpty
         /// <summary>
         /// Only the industry code is checked here. A missing batch code is handled silently by
         /// QueryOperation.
@@ -485,7 +485,7 @@ namespace ZENLEREX.Client.Pre
             // A null cell is passed to the formula editor as an empty string instead of throwing.
             if(Grid[e.Row,e.Col]!=null)
                 Cell=Grid[e.Row,e.Col].ToString().Trim();
-            if(Grid.Cols[e.Col].Name=="DataFormula" || Grid.Cols[e.Col].Name=="DataFormula")
+            if(Grid.Cols[e.Col].Name=="DataFormula")
             {
                 ZENLEREX.Client.Dzbb.Dzbb_Formula FormulaForm=new ZENLEREX.Client.Dzbb.Dzbb_Formula();
                 FormulaForm.OperationState=1;
