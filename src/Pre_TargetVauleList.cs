@@ -301,10 +301,8 @@ namespace ZENLEREX.Client.Pre
         //查询操作
         public void QueryOperation()
         {
-            string TradeCode=string.Empty;
-            string BulkCode=string.Empty;
-            TradeCode = CommonFunction.FindControl(this, "TradeCode").Text.Trim().ToString();
-            BulkCode = CommonFunction.FindControl(this, "BulkCode").Text.Trim().ToString();
+            string TradeCode = CommonFunction.FindControl(this, "TradeCode").Text.Trim();
+            string BulkCode = CommonFunction.FindControl(this, "BulkCode").Text.Trim();
             // Nothing is queried until both codes are filled in. This means an empty batch leaves
             // the previous grid contents in place.
             if (TradeCode!="" && BulkCode!="")
@@ -396,12 +394,6 @@ namespace ZENLEREX.Client.Pre
         //保存行到ERP
         private bool SaveRow(int CurrentRow)
         {
-            string TradeCode=string.Empty;
-            string BulkCode=string.Empty;
-            // TradeCode and BulkCode are read here, but they are not added to the update request.
-            // Only SModelMainId identifies the row on the server.
-            TradeCode = CommonFunction.FindControl(this, "TradeCode").Text.Trim().ToString();
-            BulkCode = CommonFunction.FindControl(this, "BulkCode").Text.Trim().ToString();
             //根据当前行,得到SModelMainId
             int SModelMainId=int.Parse(gridInputFixedRow.Rows[CurrentRow]["SModelMainId"].ToString().Trim());
             AccessDataSet Access=new AccessDataSet();
@@ -434,7 +426,7 @@ namespace ZENLEREX.Client.Pre
         /// </summary>
         private bool TextEmpty()
         {
-            string TradeCode=CommonFunction.FindControl(this, "TradeCode").Text.Trim().ToString();
+            string TradeCode=CommonFunction.FindControl(this, "TradeCode").Text.Trim();
             if (TradeCode=="" || TradeCode==null)
             {
                 MessageWindow.Show("“行业”不能为空！", StaticVariable.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -450,9 +442,7 @@ namespace ZENLEREX.Client.Pre
         /// </summary>
         private bool SecurityOperation()
         {
-            string TableName = string.Empty;
-            TableName = "Pre_TargetVaule_Edit";
-            return CommonFunction.Security(TableName, false);
+            return CommonFunction.Security("Pre_TargetVaule_Edit", false);
         }
         #endregion
         private void gridInputFixedRow_Leave(object sender, System.EventArgs e)
